@@ -1,0 +1,9 @@
+namespace BelveRio.ContentTypes
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class Levels
+    {
+    }
+}
