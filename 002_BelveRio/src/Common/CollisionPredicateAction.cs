@@ -1,6 +1,5 @@
 using System;
 using JigLibX.Collision;
-using JigLibX.Geometry;
 
 namespace BelveRio.Common
 {

@@ -1,5 +1,4 @@
 using JigLibX.Collision;
-using JigLibX.Geometry;
 
 namespace BelveRio.Common
 {

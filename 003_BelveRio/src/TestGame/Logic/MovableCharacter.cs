@@ -6,7 +6,6 @@ using FarseerPhysics.Dynamics;
 using FarseerPhysics.Collision;
 
 using BelveRio.Core;
-using FarseerPhysics.Dynamics.Joints;
 
 namespace TestGame.Logic
 {

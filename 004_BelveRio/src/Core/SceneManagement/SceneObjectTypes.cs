@@ -32,7 +32,18 @@ namespace BelveRio.Core.SceneManagement
         Composite,
 
         QuadShell,
-        LightingInfo
+        LightingInfo,
+
+        Environment,
+        Model,
+        Texture,
+        Sound,
+        Weapon,
+        Music,
+        Shader,
+        Light,
+        Spawner,
+        Enemy
 
     }
 }

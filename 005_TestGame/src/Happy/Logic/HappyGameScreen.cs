@@ -119,12 +119,19 @@ namespace Happy.Logic
 
         private void ClearAllLists()
         {
+            displays.Clear();
+            backgrounds.Clear();
+            physicsEntities.Clear();
+            extraPhysics.Clear();
+            CameraDrawables.Clear();
+            ScreenDrawablesPost.Clear();
+            ScreenDrawables.Clear();
         }
 
         public override void Initialize()
         {
             spatialManager = new SpatialNode2DManager();
-            spatialManager.Arrangement = ArrangementType.LDoor;
+            spatialManager.Arrangement = ArrangementType.LeftToRight;
             spatialManager.LevelScale = 2.5f;
             spatialManager.MaxConnectionsPerDirection = 2;
             var lst = spatialManager.BuildNodes(new Rectangle(-100, -700, 80000, 20700), 60);
@@ -174,7 +181,7 @@ namespace Happy.Logic
 
             IsClosingLevel = false;
             // Power-ups use collision category 15.
-            Global2dGame.PowerUpCollisionType = Category.Cat15;
+            Global2dGame.PowerUpCollisionType = (int)Category.Cat15;
             fullScreenRect = new Rectangle(0, 0, Global2dGame.GraphicsDevice.Viewport.Width, Global2dGame.GraphicsDevice.Viewport.Height);
             ColorFade.W = 0;
             white = new ContentInfo<Texture2D>("textures/white");
@@ -778,6 +785,7 @@ namespace Happy.Logic
                 node.Dispose();
             }
 
+            ClearAllLists();
             Global3dGame.GraphicsDevice.Clear(Color.Black);
         }
 

@@ -11,15 +11,13 @@ using TestGame.ScreenManagement;
 using TestGame.Logic;
 using Microsoft.Xna.Framework.Input;
 using System.Threading;
-using BelveRio.Core.AI;
 using Microsoft.Xna.Framework.Media;
 using BelveRio.Core.SpriteDrawing;
 using Happy.ScreenManagement;
 using Happy.Logic;
-using Happy.Logic.GameLogic;
 using Microsoft.Xna.Framework.GamerServices;
-using TestGame.AI;
 using BelveRio.Common;
+using BelveRio.ContentTypes;
 
 namespace Happy.Logic
 {
@@ -107,7 +105,7 @@ namespace Happy.Logic
         public ScreenManagerImplementation(bool fullScreen)
             :base()
         {
-            this.Exiting += new EventHandler<EventArgs>(ScreenManagerImplementation_Exiting);
+            this.Exiting += ScreenManagerImplementation_Exiting;
             
             GuideUtility.IsXboxOnly = true;
             

@@ -120,12 +120,12 @@ namespace BelveRio.Common._2D
         }
 
 
-        public void SetForegroundDisplays(List<NodeDisplay> displays, int baseTop, int baseLeft, int? overrideWidth, int? overrideHeight)
+        public void SetForegroundDisplays(List<NodeDisplay> displays, int baseTop = 0, int baseLeft = 0, int? overrideWidth = null, int? overrideHeight = null)
         {
             SetDisplays(DisplayType.Foreground, displays, baseTop, baseLeft, overrideWidth, overrideHeight);
         }
 
-        public void SetBackgroundDisplays(List<NodeDisplay> displays, int baseTop, int baseLeft, int? overrideWidth, int? overrideHeight)
+        public void SetBackgroundDisplays(List<NodeDisplay> displays, int baseTop = 0, int baseLeft = 0, int? overrideWidth = null, int? overrideHeight = null)
         {
             SetDisplays(DisplayType.Background, displays, baseTop, baseLeft, overrideWidth, overrideHeight);
         }
@@ -175,7 +175,7 @@ namespace BelveRio.Common._2D
 
 
 
-        public void SetAllPhysicsEntities(List<PhysicsEntity> physicsEntities, int baseTop, int baseLeft) //x left to right
+        public void SetAllPhysicsEntities(List<PhysicsEntity> physicsEntities, int baseTop = 0, int baseLeft = 0) //x left to right
         {
             PhysicsEntities = physicsEntities;
 
