@@ -792,7 +792,7 @@ namespace Happy.Logic
         protected void GameExiting(object s, EventArgs e)
         {
             if (loadingContentThread != null && loadingContentThread.IsAlive)
-                loadingContentThread.Abort();
+                loadingContentThread.IsBackground = true;
         }
 
         public void Load()
@@ -823,7 +823,7 @@ namespace Happy.Logic
                 try
                 {
                     // The Exiting handler is attached only while this thread runs, so exiting the
-                    // game aborts a load still in progress. The finally block always detaches it.
+                    // game does not wait for a load still in progress. The finally block always detaches it.
                     this.Game.Exiting += GameExiting;
 
                     if (Global2dGame.PhysicsSystem != null)
@@ -839,7 +839,7 @@ namespace Happy.Logic
                     this.LoadContent();
                     CurrentValue = 100f;
                     // The thread reference is dropped before IsReady becomes true, so GameExiting
-                    // no longer tries to abort a finished load.
+                    // no longer touches a finished load.
                     loadingContentThread = null;
                     IsReady = true;
                     transitioningToNextLevel = false;

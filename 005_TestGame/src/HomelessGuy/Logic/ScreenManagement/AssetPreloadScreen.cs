@@ -72,7 +72,7 @@ namespace HomelessGuy.Logic.ScreenManagement
                     {
                         if (this.loadingContentThread != null)
                         {
-                            this.loadingContentThread.Abort();
+                            this.loadingContentThread.IsBackground = true;
                         }
                     };
 
