@@ -6,12 +6,12 @@ namespace BelveRio.Core.GameComponents
     /// <summary>
     /// Starts its load object's Load when shown, shows the progress, then shows the loaded screen
     /// once it is ready, or its ErrorMessage if the load fails. A DisplayManager, when set, draws the
-    /// page; otherwise it draws its own texture, sprite and progress.
+    /// page; otherwise it draws its own texture, sprite and progress. It works through
+    /// Global3dGame.ScreenManager, since the manager it is built with may not exist yet.
     /// </summary>
     public class GameScreenLoadingPage : GameScreenBase
     {
         private const string DefaultFontPath = "fonts/loadingArial";
-        private readonly ScreenManager manager;
         private readonly string spritePath;
         private readonly string fontPath;
         private string texturePath;
@@ -29,7 +29,6 @@ namespace BelveRio.Core.GameComponents
         public GameScreenLoadingPage(ScreenManager manager, string name, string texturePath, string spritePath, string fontPath)
             : base(Global3dGame.Game, name)
         {
-            this.manager = manager;
             this.texturePath = texturePath;
             this.spritePath = spritePath;
             this.fontPath = fontPath ?? DefaultFontPath;
@@ -37,14 +36,9 @@ namespace BelveRio.Core.GameComponents
 
         public ILoadingPageDisplayManager DisplayManager { get; set; }
 
-        private ScreenManager Manager
-        {
-            get { return manager ?? Global3dGame.ScreenManager; }
-        }
-
         private IAsynchLoadableGameScreen LoadObject
         {
-            get { return loadObject ?? Manager.Playable3DScreen; }
+            get { return loadObject ?? Global3dGame.ScreenManager.Playable3DScreen; }
         }
 
         /// <summary>
@@ -90,7 +84,7 @@ namespace BelveRio.Core.GameComponents
             }
             if (loading.IsReady && !loading.IsFailure)
             {
-                Manager.ShowScreen((GameScreenBase)loading);
+                Global3dGame.ScreenManager.ShowScreen((GameScreenBase)loading);
             }
         }
 
