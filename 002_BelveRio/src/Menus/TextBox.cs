@@ -98,18 +98,18 @@ namespace BelveRio.Menus
             {
                 while (textSize.X > width)
                 {
-                    breakIndex = GetNextSplit(s, width);
+                    breakIndex = GetNextSplit(s, width) + 1;
                     int lineBreakIndex = GetLastSpaceIndex(s, breakIndex);
                     // With no space to break at, the line is cut at the measured split. The
                     // minimum of 1 forces progress even when a single character is wider than
                     // width, which would otherwise loop forever.
                     if (lineBreakIndex < 1) lineBreakIndex = Math.Max(breakIndex, 1);
                     
-                    // The space sits at the start of the remainder. Trim removes it from the
-                    // stored text, but Size is measured before trimming and so includes any edge
-                    // spaces.
+                    // The split is the length of the prefix that fits. The space starts the
+                    // remainder and is trimmed off it; Trim removes edge spaces from the stored
+                    // text, but Size is measured before trimming and so includes them.
                     var part = s.Substring(0, lineBreakIndex);
-                    s = s.Substring(lineBreakIndex);
+                    s = s.Substring(lineBreakIndex).TrimStart();
                     textSize = Font.MeasureString(s);
                     var partSize = Font.MeasureString(part);
                     result.Add(new TextLine {Position = new Point(left, top), Size = new Point((int) partSize.X, (int) partSize.Y), Text = part.Trim()});

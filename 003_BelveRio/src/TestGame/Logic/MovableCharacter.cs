@@ -91,6 +91,7 @@ namespace TestGame.Logic
 		public override void Init (string texturePath, string drawTexture, float scale, Vector2 position, BodyType bodyType, float friction, float density)
 		{
 			this.SpawnPoint = position;
+			isEligibleForJump = false;
 			base.Init(texturePath, drawTexture, scale, position, bodyType, friction, density);
 			
 			// The collision handler is what re-enables jumping.
