@@ -103,6 +103,22 @@ public class GameTests
     }
 
     [Fact]
+    public void LevelLoadFailure_StaysOnTheLoadingPage_ShowingTheError()
+    {
+        using var play = new Play();
+        play.Until(() => Screen == "Intro");
+        Mono.Run(() =>
+        {
+            HappyGlobals.AddLevel(new BelveRio.ContentTypes.GameLevel { LevelName = "broken", ScenePath = "levels/missing" });
+            ScreenManagerImplementation.StartLevel("broken");
+        });
+        play.Until(() => Level.IsFailure);
+        play.Frames(3);
+        Assert.Equal("LoadingScreen", Screen);
+        Assert.StartsWith("Failed Loading Game Scene.", Level.ErrorMessage);
+    }
+
+    [Fact]
     public void Pause_StartToggles_AndAControllerDisconnectPauses()
     {
         using var play = new Play();
