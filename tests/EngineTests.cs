@@ -9,7 +9,9 @@ using BelveRio.Menus;
 using FarseerPhysics.Dynamics;
 using Happy.ScreenManagement;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
 using TestGame.Logic;
 using Xunit;
 
@@ -68,6 +70,19 @@ public class EngineTests : IClassFixture<ShellHost>
         Assert.Equal("LoadingPage", Play.Screen);
         Mono.Until(host.Game, () => Play.Screen == "Scene");
     }
+
+    [Fact]
+    public void Shell_PausesTheMusicWhileTheGuideShows() => Mono.Run(() =>
+    {
+        MediaPlayer.Play(host.Game.Content.Load<Song>("sound/music/00"));
+        Guide.IsVisible = true;
+        Mono.Frame(host.Game);
+        Assert.Equal(MediaState.Paused, MediaPlayer.State);
+        Guide.IsVisible = false;
+        Mono.Frame(host.Game);
+        Assert.Equal(MediaState.Playing, MediaPlayer.State);
+        MediaPlayer.Stop();
+    });
 
     [Fact]
     public void SelectList_StacksTextItems_AndMovesTheSelection() => Mono.Run(() =>
@@ -148,6 +163,7 @@ public class EngineTests : IClassFixture<ShellHost>
     [Theory]
     [InlineData("aaa aaa", "aaa", "aaa|aaa")]
     [InlineData("aaaaaaaaaa", "aaaa", "aaaa|aaaa|aa")]
+    [InlineData("Wide", "", "W|i|d|e")]
     public void TextBox_FillsEachLineAsFarAsItFits(string text, string fits, string lines) => Mono.Run(() =>
     {
         var box = new TextBox(host.Font, null, new Rectangle(0, 0, (int)host.Font.MeasureString(fits).X + 1, 0), Point.Zero, null);

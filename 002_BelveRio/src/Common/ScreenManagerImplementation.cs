@@ -156,6 +156,14 @@ namespace BelveRio.Common
 
         protected override void Draw(GameTime gameTime)
         {
+            // While the system guide shows, sound is paused once and nothing but black is drawn.
+            if (GuideUtility.IsGameInterupted)
+            {
+                HandleGuideVisible();
+                GraphicsDevice.Clear(Color.Black);
+                return;
+            }
+            HandleGuideClosed();
             base.Draw(gameTime);
         }
         #region Scene Loading

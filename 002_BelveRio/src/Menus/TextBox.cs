@@ -51,7 +51,7 @@ namespace BelveRio.Menus
         private int GetLastSpaceIndex(string s, int index)
         {
             if (string.IsNullOrEmpty(s)) return 0;
-            if (index > s.Length) return 0;
+            if (index >= s.Length) return 0;
             for (int i = index; i > -1; i--)
             {
                 if (s[i] == ' ') return i;
