@@ -31,13 +31,14 @@ namespace BelveRio.Common
         public event EventHandler FadeOutInMiddle;
         public void FadeOutAndIn(double time)
         {
-            // Half the time passes before the fade-out, the other half belongs to the fade back
-            // in.
+            // Half the time passes before the fade-out, which Update starts; the other half
+            // belongs to the fade back in.
             delayToFadeOut = time / 2;
+            currMissionCompleteTime = 0;
+            isFading = false;
             // when the fade out ends we fade back in
             ClearFadeEndedEvent();
             Global3dGame.ScreenManager.FadeEnded += FadeBack;
-            Global3dGame.ScreenManager.SetFade(Core.GameComponents.ScreenManager.Fade.FadeOut, fadeAmount, Color);
         }
 
         private void FadeBack(object s, EventArgs e)

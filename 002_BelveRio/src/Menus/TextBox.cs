@@ -219,16 +219,13 @@ namespace BelveRio.Menus
             sb.Begin();
             if (BackgroundTexture != null)
             {
-                // offSetRect is refreshed only when a background exists. Without one, text is
-                // shifted by whatever rectangle was last stored, which starts empty.
                 offSetRect = new Rectangle(Rectangle.X + (int)offSet.X, Rectangle.Y + (int)offSet.Y, Rectangle.Width, Rectangle.Height);
                 sb.Draw(BackgroundTexture, offSetRect, null, Color.White, 0, Vector2.Zero, SpriteEffects.None, 1);
             }
             foreach (TextLine textLine in Lines)
             {
-                // Text adds the shifted rectangle's origin to positions that already include
-                // Rectangle's origin.
-                sb.DrawString(Font, textLine.Text, new Vector2(textLine.Position.X + offSetRect.X, textLine.Position.Y + offSetRect.Y), FontColor, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
+                // Positions already include Rectangle's origin, so only the offset is added.
+                sb.DrawString(Font, textLine.Text, new Vector2(textLine.Position.X + offSet.X, textLine.Position.Y + offSet.Y), FontColor, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
             }
             sb.End();
         }
