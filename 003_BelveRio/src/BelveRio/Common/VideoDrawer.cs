@@ -20,7 +20,8 @@ namespace BelveRio.Common
 
         public void Dispose()
         {
-            videoPlayer.Dispose();
+            if (videoPlayer != null)
+                videoPlayer.Dispose();
         }
         /// <summary>
         /// Read only during Init, so it must be set before Init to take effect.
@@ -40,6 +41,11 @@ namespace BelveRio.Common
                 // Looping is applied after Play has started.
                 videoPlayer.IsLooped = LoopPlayback;
 
+            }
+            else
+            {
+                // Without a video there is nothing to crop or draw.
+                return;
             }
 
             dest = new Rectangle(0, 0, Global2dGame.GraphicsDevice.Viewport.Width, Global2dGame.GraphicsDevice.Viewport.Height);
@@ -71,6 +77,7 @@ namespace BelveRio.Common
         }
         public void Draw(GameTime gameTime)
         {
+            if (videoPlayer == null) return;
             Global2dGame.SpriteBatch.Draw(videoPlayer.GetTexture(), dest, source, Color.White);
         }
     }

@@ -74,8 +74,8 @@ namespace TestGame.Logic
 			halfViewPortWidth = Global2dGame.GraphicsDevice.Viewport.Width 	* 0.5f;
 			halfViewPortHeight = Global2dGame.GraphicsDevice.Viewport.Height * 0.5f;
 			
-			// The zoom value starts halfway between the two limits.
-			CurrentZoom = MathHelper.Lerp(MinCameraZoom, MaxCameraZoom, 0.5f);
+			// The zoom blend starts halfway between the two limits.
+			CurrentZoom = 0.5f;
 		}
 		
 		public float ZoomSpeed

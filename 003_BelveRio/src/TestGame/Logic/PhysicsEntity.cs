@@ -57,7 +57,7 @@ namespace TestGame.Logic
 		/// Tries Bayazit, then Earclip, then Seidel, and returns the first result that does not
 		/// throw. Returns null only if all three throw.
 		/// </summary>
-		public List<Vertices> CompositeDecompose(Vertices vert, string error)
+		public List<Vertices> CompositeDecompose(Vertices vert, out string error)
 		{
 			error = "";
 			try
@@ -112,13 +112,15 @@ namespace TestGame.Logic
 				}
 			}
 			
-			Body b;
-			foreach(var vertex in shapes)
+			// One body holds every shape, as in the texture overload.
+			Body = BodyFactory.CreateCompoundPolygon(Global2dGame.PhysicsSystem, shapes, density, ConvertUnits.ToSimUnits(position), bodyType);
+			Body.BodyType = bodyType;
+			Body.Friction = friction;
+			bodies.Add(Body);
+			
+			if(!string.IsNullOrEmpty(drawTexturePath))
 			{
-				b = BodyFactory.CreatePolygon(Global2dGame.PhysicsSystem, vertex, 100.0f, Vector2.Zero, bodyType);
-				b.BodyType = bodyType;
-				b.Friction = friction;
-				bodies.Add(b);
+				DrawTexture = new ContentInfo<Texture2D>(drawTexturePath);
 			}
 		}
 		
@@ -136,13 +138,12 @@ namespace TestGame.Logic
 			
 			Vertices vert;
 			try{
-				// If no outline can be traced, Init returns early and leaves Body, Origin and Box
-				// unset.
 				vert = PolygonTools.CreatePolygon(data, Texture.Asset.Width, true);
 			}
 			catch(Exception)
 			{
-				return;
+				// With no outline there is no body, so the caller learns of it here.
+				throw;
 			}
 			// Moving the outline so its centroid is at zero makes the body position the centroid.
 			// Origin keeps that point in texture pixels so the sprite turns about the same spot.
@@ -156,7 +157,7 @@ namespace TestGame.Logic
 			
 			List<Vertices> shapes = null;
 			string errorOutput = "";
-			shapes = CompositeDecompose(vert, errorOutput);
+			shapes = CompositeDecompose(vert, out errorOutput);
 			
 			if( shapes == null)
 			{
@@ -178,7 +179,7 @@ namespace TestGame.Logic
 			{
 				// Decomposes again from the unscaled outline, so the serialized shapes are in
 				// texture pixels, not sim units.
-				SerializeVertsMethod(CompositeDecompose(vert, errorOutput), texturePath);
+				SerializeVertsMethod(CompositeDecompose(vert, out errorOutput), texturePath);
 			}
 			
             Body.Friction = friction;
@@ -203,7 +204,7 @@ namespace TestGame.Logic
 								(int)ConvertUnits.ToDisplayUnits(bb.Max.X - bb.Min.X),
 								(int)ConvertUnits.ToDisplayUnits(bb.Max.Y - bb.Min.Y));
 			
-			BoxPositionOffSet = new Point((int)Body.Position.X - Box.X, (int)Body.Position.Y - Box.Y);
+			BoxPositionOffSet = new Point((int)ConvertUnits.ToDisplayUnits(Body.Position.X) - Box.X, (int)ConvertUnits.ToDisplayUnits(Body.Position.Y) - Box.Y);
 		}
 		
 		public virtual void Draw(GameTime gt)

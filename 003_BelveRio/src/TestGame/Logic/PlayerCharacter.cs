@@ -52,7 +52,7 @@ namespace TestGame.Logic
         public override void Draw(GameTime gt)
         {
             Global2dGame.SpriteBatch.Draw(DrawTexture == null ? Texture.Asset : DrawTexture.Asset, ConvertUnits.ToDisplayUnits(Body.Position),
-                                       null, Color.White, Body.Rotation, DrawTextureOrigin != null ? DrawTextureOrigin.Value : Origin,
+                                       null, DrawColor, Body.Rotation, DrawTextureOrigin != null ? DrawTextureOrigin.Value : Origin,
                                        DrawTextureScale != null ? DrawTextureScale.Value : Scale, Direction == CharacterDirection.Right ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
         }
 	}

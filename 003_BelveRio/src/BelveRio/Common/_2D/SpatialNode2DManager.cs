@@ -378,9 +378,9 @@ namespace BelveRio.Common._2D
 
         /// <summary>
         /// Physics units are converted to pixels because zone boxes are in display units;
-        /// truncation to int happens before conversion.
+        /// truncation to int happens after conversion.
         /// </summary>
-        public void UpdatePlayerPosition(int x, int y)
+        public void UpdatePlayerPosition(float x, float y)
         {
             CurrentPlayerNode = FindNode(new Point(
                 (int)ConvertUnits.ToDisplayUnits(x),
@@ -459,8 +459,8 @@ namespace BelveRio.Common._2D
         /// </summary>
         public void Update()
         {
-            UpdatePlayerPosition((int)Global2dGame.Player.Body.Position.X,
-                (int)Global2dGame.Player.Body.Position.Y);
+            UpdatePlayerPosition(Global2dGame.Player.Body.Position.X,
+                Global2dGame.Player.Body.Position.Y);
 
 
             //clear
