@@ -22,10 +22,11 @@ namespace BelveRio.ContentTypes
     {
 
         /// <summary>
-        /// This constructor leaves PositionOffset and Rotation at default, with Rotation all zero
-        /// rather than Identity, and Scale zero; the other constructor sets Identity and One.
+        /// Starts from the defaults of the other constructor: no offset, Scale One and Rotation
+        /// Identity.
         /// </summary>
         public LevelOfDetailDefinition(string sourcePath , LevelOfDetailDrawingTechnique technique)
+            : this()
         {
             SourceAssetPath = sourcePath;
             Technique = technique;

@@ -101,8 +101,7 @@ namespace BelveRio.Core.Camera
         }
 
         /// <summary>
-        /// Key points are rebuilt through Build without their duration, so every copied state gets
-        /// defaultDuration rather than the original value.
+        /// Key points are rebuilt through Build with their own duration.
         /// </summary>
         public object Clone()
         {
@@ -115,7 +114,7 @@ namespace BelveRio.Core.Camera
             newPath.FollowPlayer = this.FollowPlayer;
 
             foreach (CameraState st in this.KeyPoints)
-                newPath.KeyPoints.Add(CameraState.Build(st.Position, st.Target));
+                newPath.KeyPoints.Add(CameraState.Build(st.Position, st.Target, st.Duration));
 
             return newPath;
         }
