@@ -727,7 +727,8 @@ namespace Happy.Logic
         public void OnFinishLevel(object s, EventArgs e)
         {
             // OnFinishLevel can arrive repeatedly, from OnCollision and from Body_OnCollision.
-            // This flag makes the transition happen once. Only a completed Load clears it.
+            // This flag makes the transition happen once. Only a finished Load, done or failed,
+            // clears it.
             if (transitioningToNextLevel)
                 return;
 
@@ -807,6 +808,7 @@ namespace Happy.Logic
 
             IsLoading = true;
             IsReady = false;
+            IsFailure = false;
             CurrentValue = 0f;
             CurrentMessage = string.Empty;
             CurrentMessage += "Load Starting \n";
@@ -858,6 +860,7 @@ namespace Happy.Logic
 
                     this.ErrorMessage = "Failed Loading Game Scene. " + e.Message;
                     IsFailure = true;
+                    transitioningToNextLevel = false;
                 }
                 finally
                 {
