@@ -6,6 +6,7 @@ using BelveRio.Common._2D;
 using BelveRio.Core;
 using BelveRio.Core.GameComponents;
 using BelveRio.Menus;
+using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics;
 using Happy.ScreenManagement;
 using Microsoft.Xna.Framework;
@@ -171,6 +172,30 @@ public class EngineTests : IClassFixture<ShellHost>
         Assert.Equal(lines, string.Join("|", box.Lines.Select(l => l.Text)));
     });
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TextBox_DrawnWithAnOffset_MovesItsTextByTheOffset(bool background) => Mono.Run(() =>
+    {
+        GraphicsDevice device = host.Game.GraphicsDevice;
+        using var black = new Texture2D(device, 1, 1);
+        black.SetData(new[] { Color.Black });
+        var box = new TextBox(host.Font, background ? black : null, new Rectangle(100, 50, 300, 100), new Point(5, 5), null);
+        box.SetText("H");
+        using var target = new RenderTarget2D(device, 1280, 720);
+        device.SetRenderTarget(target);
+        device.Clear(Color.Black);
+        box.Draw(new SpriteBatch(device), new Vector2(200, 100));
+        device.SetRenderTarget(null);
+        var pixels = new Color[1280 * 720];
+        target.GetData(pixels);
+
+        // The text's first lit pixel: its line starts at (105, 55), moved by (200, 100).
+        int first = Array.FindIndex(pixels, p => p.R > 128);
+        Assert.InRange(first % 1280, 305, 315);
+        Assert.InRange(first / 1280, 155, 175);
+    });
+
     [Fact]
     public void MissionFader_FadesOutAndBackIn_RaisingTheMiddleOnce()
     {
@@ -179,7 +204,7 @@ public class EngineTests : IClassFixture<ShellHost>
         fader.FadeOutInMiddle += (s, e) => middle++;
         // Four updates a fade; a frame may run several updates, so the updates are run one by one.
         void Updates() { for (int i = 0; i < 4; i++) Global3dGame.ScreenManager.Update(Mono.Tick); }
-        Mono.Run(() => { fader.FadeOutAndIn(1); Updates(); });
+        Mono.Run(() => { fader.FadeOutAndIn(1); fader.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.6))); Updates(); });
         Assert.Equal(1, middle);
 
         fader.FadeEnded += (s, e) => ended++;
@@ -187,6 +212,24 @@ public class EngineTests : IClassFixture<ShellHost>
         fader.ClearFadeEndedEvent();
         Assert.Equal((1, 1), (middle, ended));
     }
+
+    [Fact]
+    public void PhysicsEntity_FromShapes_IsOneBodyAtItsPositionAndDensity() => Mono.Run(() =>
+    {
+        var square = new Vertices(new List<Vector2> { new Vector2(-50, -50), new Vector2(50, -50), new Vector2(50, 50), new Vector2(-50, 50) });
+        var ground = new PhysicsEntity();
+        ground.Init(new List<Vertices> { square }, "level_01/ground_1", 1, new Vector2(300, 200), BodyType.Dynamic, 0, 2);
+        ground.RebuildBoundingBox();
+
+        Assert.Equal(new Vector2(3, 2), ground.Body.Position);
+        Assert.Equal(2f, ground.Body.Mass, 3);
+        Assert.Equal(new Rectangle(250, 150, 100, 100), ground.Box);
+        Global2dGame.SpriteBatch = new SpriteBatch(host.Game.GraphicsDevice);
+        Global2dGame.SpriteBatch.Begin();
+        ground.Draw(Mono.Tick);
+        Global2dGame.SpriteBatch.End();
+        Global2dGame.PhysicsSystem.Clear();
+    });
 
     [Fact]
     public void SpatialManager_KeepsAwakeOnlyThePlayersZoneAndItsNeighbours() => Mono.Run(() =>

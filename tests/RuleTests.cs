@@ -83,6 +83,13 @@ public class RuleTests
         Assert.Equal(written.Select(Describe), read.Select(Describe));
     }
 
+    [Fact]
+    public void LevelOfDetail_FromPathAndTechnique_KeepsTheIdentityTransform()
+    {
+        var lod = new LevelOfDetailDefinition("tree", LevelOfDetailDrawingTechnique.Billboard);
+        Assert.Equal(("tree", LevelOfDetailDrawingTechnique.Billboard, Vector3.One, Quaternion.Identity), (lod.SourceAssetPath, lod.Technique, lod.Scale, lod.Rotation));
+    }
+
     [Theory]
     [InlineData("", false, 0f)]
     [InlineData("3 4 0;3 4 12", true, 17f)]
