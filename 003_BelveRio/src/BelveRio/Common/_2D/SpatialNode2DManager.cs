@@ -131,14 +131,14 @@ namespace BelveRio.Common._2D
         }
 
         /// <summary>
-        /// Despite their names, baseTop fills the Rectangle X slot and baseLeft the Y slot; only
-        /// LeftToRight lays anything out, other arrangements leave rectangles untouched.
+        /// Displays start at baseLeft and share baseTop; only LeftToRight lays anything out, other
+        /// arrangements leave rectangles untouched.
         /// </summary>
         void SetDisplays(DisplayType t, List<NodeDisplay> displays, int baseTop, int baseLeft, int? overrideWidth, int? overrideHeight)//x left to right
         {
 
-            int currX = baseTop;
-            int currY = baseLeft;
+            int currY = baseTop;
+            int currX = baseLeft;
             int width, height;
 
             switch (t)
@@ -166,8 +166,8 @@ namespace BelveRio.Common._2D
                         (int)(display.Texture.Height * LevelScale);
 
                     // Texture is read here, so every display must have a loaded texture.
-                    display.Rectangle = new Rectangle(currY, currX, width, height);
-                    currY += width;
+                    display.Rectangle = new Rectangle(currX, currY, width, height);
+                    currX += width;
                 }
             }
         }
@@ -179,8 +179,8 @@ namespace BelveRio.Common._2D
         {
             PhysicsEntities = physicsEntities;
 
-            int currX = baseTop;
-            int currY = baseLeft;
+            int currY = baseTop;
+            int currX = baseLeft;
             int width;
 
             foreach (var physics in PhysicsEntities)
@@ -193,8 +193,8 @@ namespace BelveRio.Common._2D
 
                     // Origin is scaled and added because the position is the body centre while the
                     // running offset is its left edge.
-                    physics.SetPosition(new Vector2(currY, currX) + physics.Origin * LevelScale);
-                    currY += width;
+                    physics.SetPosition(new Vector2(currX, currY) + physics.Origin * LevelScale);
+                    currX += width;
 
                     // Box must be rebuilt after moving since AssignDisplaysAndPhysicsBodies reads
                     // it.
@@ -286,16 +286,16 @@ namespace BelveRio.Common._2D
                 }
             }
 
-            foreach (var display2 in BackgroundDisplays)
+            foreach (var background in BackgroundDisplays)
             {
 
                 foreach (var node in Nodes)
                 {
-                    if (node.BoundingBox.Contains(display2.Rectangle) || node.BoundingBox.Intersects(display2.Rectangle))
+                    if (node.BoundingBox.Contains(background.Rectangle) || node.BoundingBox.Intersects(background.Rectangle))
                     {
-                        if (!node.BackgroundDisplays.Contains(display2))
+                        if (!node.BackgroundDisplays.Contains(background))
                         {
-                            node.BackgroundDisplays.Add(display2);
+                            node.BackgroundDisplays.Add(background);
                         }
                     }
                 }
@@ -358,7 +358,6 @@ namespace BelveRio.Common._2D
 
             foreach (var node in nodes)
             {
-                List<Vector2> CollisionPoints = new List<Vector2>();
                 node.Index = currIndex;
 
                 int startRange = currIndex - MaxConnectionsPerDirection < 0 ? 0 : (currIndex - MaxConnectionsPerDirection);
