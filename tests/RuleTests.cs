@@ -141,7 +141,7 @@ public class RuleTests
         box.Init(new Vector2(20, 20), new Vector2(40, 40), BodyType.Dynamic, 0, 1);
         box.Body.IgnoreGravity = true;
         int started = 0, fired = 0;
-        end.InitialCollison += (s, e) => started++;
+        end.InitialCollision += (s, e) => started++;
         end.OnCollision += (s, e) => fired++;
 
         for (int frame = 0; frame < 150; frame++)

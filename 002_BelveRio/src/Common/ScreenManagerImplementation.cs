@@ -39,7 +39,7 @@ namespace BelveRio.Common
         private bool isWaitingForGuideToClose = false;
         private KeyState ks1 = KeyState.Up;
 
-        private string controllerMesssage = string.Empty;
+        private string controllerMessage = string.Empty;
         private bool hasRemovedIntroScreens = false;
         #region Game Screen loading
         /// <summary>

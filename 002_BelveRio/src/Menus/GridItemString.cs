@@ -23,17 +23,17 @@ namespace BelveRio.Menus
             // are measured.
             this.TextBox = new TextBox(font, null, new Rectangle(0, 0, width, 0), Point.Zero, null);
             this.TextBox.SetText(text);
-            int width2 = 0;
+            int textWidth = 0;
             int height = 0;
             // Bounds come from measured line sizes, which match TextBox.WrappedTextSize here
             // because LineHeight is null.
             foreach (var textLine in this.TextBox.Lines)
             {
                 height += textLine.Size.Y;
-                if (textLine.Size.X > width2) width2 = textLine.Size.X;
+                if (textLine.Size.X > textWidth) textWidth = textLine.Size.X;
             }
             // Assigning Text later does not rewrap; only the constructor lays text out.
-            SurroundingRectangle = new Rectangle(0, 0, width2, height);
+            SurroundingRectangle = new Rectangle(0, 0, textWidth, height);
         }
         private string nameField;
 

@@ -28,7 +28,7 @@ namespace BelveRio.Menus
         { 
             
         }
-        private bool hasSetTesxtMode = false;
+        private bool hasSetTextMode = false;
 
         private const string PATH_BLANK_TEXTURE = "textures/white";
         private SpriteFont Font;
@@ -38,7 +38,7 @@ namespace BelveRio.Menus
         {
             // Text items are only added once SetToTextMode has run with a non-null font; otherwise
             // AddTextItem silently does nothing.
-            get { return Font != null && hasSetTesxtMode;}
+            get { return Font != null && hasSetTextMode;}
         }
         /// <summary>
         /// Switches the list to text mode. Call before AddTextItem, which throws if the list is not
@@ -50,7 +50,7 @@ namespace BelveRio.Menus
             this.SelectedColor = selectedColor;
             this.Font = font;
             SelectListType = ListType.Text;
-            hasSetTesxtMode = true;
+            hasSetTextMode = true;
             this.ItemSpaceHeight = itemSpaceHeight;
         }
         private int ItemSpaceHeight;

@@ -15,11 +15,11 @@ namespace BelveRio.Common
         public Vector2 Position;
         Rectangle sourceRect;
         Rectangle destRect;
-        Vector2 orgin;
+        Vector2 origin;
         Vector2 adjustedPosition;
         float rot;
         public float SpinSpeed { get; set; }
-        ContentInfo<Texture2D> TEXTURE;
+        ContentInfo<Texture2D> texture;
         float drawScale = 1.0f;
 
         public SpriteSpinner(Vector2 centerPos, float spinSpeed)
@@ -36,13 +36,13 @@ namespace BelveRio.Common
         public void Init(string texturePath, float spatialScale, float _drawScale)
         {
             drawScale = _drawScale;
-            TEXTURE = new  ContentInfo<Texture2D>(texturePath);
-            if (TEXTURE != null)
+            texture = new  ContentInfo<Texture2D>(texturePath);
+            if (texture != null)
             {
                 // Origin is the texture centre, so the sprite spins about its middle; integer
                 // division drops half a pixel on odd sizes.
-                int width = TEXTURE.Asset.Width;
-                int height = TEXTURE.Asset.Height;
+                int width = texture.Asset.Width;
+                int height = texture.Asset.Height;
 
                 // Only the draw position is scaled; Position itself keeps the unscaled value.
                 float x = Position.X * spatialScale;
@@ -51,7 +51,7 @@ namespace BelveRio.Common
 
                 adjustedPosition = new Vector2(x, y);
 
-                orgin = new Vector2(TEXTURE.Asset.Width / 2, TEXTURE.Asset.Height / 2);
+                origin = new Vector2(texture.Asset.Width / 2, texture.Asset.Height / 2);
             }
         }
         public void Draw(GameTime gameTime)
@@ -66,7 +66,7 @@ namespace BelveRio.Common
                 rot = 0;
             }
 
-            Global2dGame.SpriteBatch.Draw(TEXTURE.Asset, adjustedPosition, null, Color.White, rot, orgin, drawScale, SpriteEffects.None, 0);
+            Global2dGame.SpriteBatch.Draw(texture.Asset, adjustedPosition, null, Color.White, rot, origin, drawScale, SpriteEffects.None, 0);
         }
     }
 }

@@ -12,9 +12,9 @@ namespace TestGame.Logic
         /// <summary>
         /// Returns bounding box corners per fixture, not the shape's actual outline.
         /// </summary>
-        public static List<Vector2> GetVerticies(this Body body)
+        public static List<Vector2> GetVertices(this Body body)
         {
-            List<Vector2> verticies = new List<Vector2>();
+            List<Vector2> vertices = new List<Vector2>();
             Transform transform;
             AABB aabb;
             foreach (var fixture in body.FixtureList)
@@ -26,10 +26,10 @@ namespace TestGame.Logic
 
                 foreach (var v in aabb.GetVertices())
                 {
-                    verticies.Add(v);
+                    vertices.Add(v);
                 }
             }
-            return verticies;
+            return vertices;
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace TestGame.Logic
 			base.Init(texturePath, drawTexture, scale, position, bodyType, friction, density);
 			
 			// The collision handler is what re-enables jumping.
-			Body.OnCollision += new OnCollisionEventHandler(_compound_OnCollision);
+			Body.OnCollision += new OnCollisionEventHandler(Body_OnCollision);
 			Body.Restitution = 0.425f;
 			Body.LinearDamping = 1.0f;
 		}
@@ -129,7 +129,7 @@ namespace TestGame.Logic
 			}
 		}
 		
-		bool _compound_OnCollision (Fixture fixtureA, Fixture fixtureB, FarseerPhysics.Dynamics.Contacts.Contact contact)
+		bool Body_OnCollision (Fixture fixtureA, Fixture fixtureB, FarseerPhysics.Dynamics.Contacts.Contact contact)
 		{
 			contact.GetManifold(out m);
 			

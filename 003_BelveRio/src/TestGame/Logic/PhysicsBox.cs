@@ -51,7 +51,7 @@ namespace TestGame.Logic
 		
 		public void RebuildBoundingBox()
 		{
-			var bb = BoundingBox.CreateFromPoints(Body.GetVerticies().ConvertToVector3());
+			var bb = BoundingBox.CreateFromPoints(Body.GetVertices().ConvertToVector3());
 			
 			Box = new Rectangle((int)ConvertUnits.ToDisplayUnits(bb.Min.X),
 			                    (int)ConvertUnits.ToDisplayUnits(bb.Min.Y),

@@ -195,7 +195,7 @@ namespace TestGame.Logic
 		
 		public void RebuildBoundingBox()
 		{
-			var verticies = Body.GetVerticies();
+			var verticies = Body.GetVertices();
 			var vector3Points = verticies.ConvertToVector3();
 			var bb = BoundingBox.CreateFromPoints(vector3Points);
 			

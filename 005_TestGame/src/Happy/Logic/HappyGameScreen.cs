@@ -388,13 +388,13 @@ namespace Happy.Logic
                         EndPoint.DelayTime = 5;
                         EndOfLevel = new ImageDraw(new ContentInfo<Texture2D>("textures/greatJob"), new Vector2(50, 50));
                         // The banner is registered now with Expiration -1.
-                        // EndPoint_InitialCollison sets it to null on first contact.
+                        // EndPoint_InitialCollision sets it to null on first contact.
                         EndOfLevel.Expiration = -1;
                         ScreenDrawablesPost.Add(EndOfLevel);
                         // First contact starts the fade, and OnCollision later leads to
                         // OnFinishLevel. The fade uses its own 4.2 second timer, which advances
                         // only while the game is not paused.
-                        EndPoint.InitialCollison += EndPoint_InitialCollison;
+                        EndPoint.InitialCollision += EndPoint_InitialCollision;
                         EndPoint.OnCollision += OnFinishLevel;
                         PowerUps.Add(EndPoint);
                         // The 100 unit upward offset is applied before scaling, so the cake sits
@@ -414,7 +414,7 @@ namespace Happy.Logic
         /// Runs on the first contact with the end point. It starts the white fade from zero and
         /// plays the "Yay" cue. Nothing happens if no "end" item created the banner.
         /// </summary>
-        void EndPoint_InitialCollison(object sender, EventArgs e)
+        void EndPoint_InitialCollision(object sender, EventArgs e)
         {
             if (EndOfLevel != null)
             {

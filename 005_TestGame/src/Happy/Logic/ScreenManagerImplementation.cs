@@ -82,7 +82,7 @@ namespace Happy.Logic
         bool hasRemovedIntroScreens;
         
         #region PauseScreen
-        string controllerMesssage = string.Empty;
+        string controllerMessage = string.Empty;
         bool justVisible = true;
         bool showControllerPrompt = false;
         

@@ -139,7 +139,7 @@ namespace TestGame.Logic
         /// <summary>
         /// Raised when the delay is first started by a collision.
         /// </summary>
-        public event EventHandler InitialCollison;
+        public event EventHandler InitialCollision;
 
         /// <summary>
         /// The time in seconds before the notification happens.
@@ -197,8 +197,8 @@ namespace TestGame.Logic
             delay.Start();
 
             // Only call initial collision when the delay is first started
-            if (InitialCollison != null)
-                InitialCollison(this, EventArgs.Empty);
+            if (InitialCollision != null)
+                InitialCollision(this, EventArgs.Empty);
 
             return false;
         }
