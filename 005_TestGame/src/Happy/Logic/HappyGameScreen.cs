@@ -162,7 +162,7 @@ namespace Happy.Logic
             // Progress is capped at 90 while objects load, so only the final assignment after
             // LoadContent returns shows 100. Example: totalObjectCount 200 and counter 150 gives
             // 75, while counter 190 gives 95 and is held at 90.
-            CurrentValue = MathHelper.Clamp((((float)counter) / ((float)totalObjectCount)) * 100, 0f, 90f);
+            CurrentValue = MathHelper.Clamp((float)counter / totalObjectCount * 100, 0f, 90f);
             Thread.Sleep(5);
         }
 

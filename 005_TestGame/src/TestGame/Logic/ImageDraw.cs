@@ -1,13 +1,14 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using BelveRio.Core;
+using BelveRio.Core.SpriteDrawing;
 
 namespace TestGame.Logic
 {
     /// <summary>
     /// Sprite that owns its ContentInfo and releases it on Dispose.
     /// </summary>
-    public class ImageDraw : global::BelveRio.Core.SpriteDrawing.SpriteDrawableTexture, IDrawable2D
+    public class ImageDraw : SpriteDrawableTexture, IDrawable2D
     {
         private ContentInfo<Texture2D> content;
 

@@ -56,7 +56,7 @@ namespace TestGame.Logic
                 return false;
 
             // Let the player only hit it
-            if (fixtureB.Body.Equals(((PhysicsEntity)BelveRio.Core.Global2dGame.Player).Body))
+            if (fixtureB.Body.Equals(BelveRio.Core.Global2dGame.Player.Body))
             {
                 ApplyPowerUp();
             }

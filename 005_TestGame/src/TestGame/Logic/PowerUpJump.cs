@@ -31,7 +31,7 @@ namespace TestGame.Logic
             if (base.ApplyPowerUp())
             {
                 // Apply the bounce to the oppisite velocity change
-                PhysicsEntity player = (PhysicsEntity)Global2dGame.Player;
+                PhysicsEntity player = Global2dGame.Player;
                 // Only the vertical speed is replaced, not added to; horizontal speed stays, and
                 // LaunchDirection.X is unused.
                 player.Body.LinearVelocity = new Vector2(

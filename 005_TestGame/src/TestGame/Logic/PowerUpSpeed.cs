@@ -28,7 +28,7 @@ namespace TestGame.Logic
                 Global3dGame.GameSounds.PlaySound(HappySounds.Chili);
 
                 // Multiply the horizontal velocity, limited to the boost speed
-                PhysicsEntity player = (PhysicsEntity)Global2dGame.Player;
+                PhysicsEntity player = Global2dGame.Player;
                 // Sign is kept and the size capped, e.g. 6 * 2 = 12 with BoostSpeed 10 gives 10,
                 // and -6 gives -10.
                 player.Body.LinearVelocity = new Vector2(

@@ -123,7 +123,7 @@ namespace HomelessGuy.Logic.ScreenManagement
                         // The pause after each asset throttles the loop; progress is capped at 90
                         // until every item is done. For example, 5 of 10 items gives 50.
                         Thread.Sleep(70);
-                        CurrentValue = MathHelper.Clamp(((float)count / (float)objectList.Count) * 100, 0, 90);
+                        CurrentValue = MathHelper.Clamp((float)count / objectList.Count * 100, 0, 90);
                     }
 
                     CurrentValue = 100;
