@@ -20,7 +20,6 @@ namespace BelveRio.Common
         {
             if (skin0.CollisionType == this.checkCollisionType)
             {
-                int i = skin0.Collisions.Count;
                 return true;
             }
             return false;

@@ -39,18 +39,11 @@ namespace BelveRio.Common
             texture = new  ContentInfo<Texture2D>(texturePath);
             if (texture != null)
             {
+                // Only the draw position is scaled; Position itself keeps the unscaled value.
+                adjustedPosition = Position * spatialScale;
+
                 // Origin is the texture centre, so the sprite spins about its middle; integer
                 // division drops half a pixel on odd sizes.
-                int width = texture.Asset.Width;
-                int height = texture.Asset.Height;
-
-                // Only the draw position is scaled; Position itself keeps the unscaled value.
-                float x = Position.X * spatialScale;
-                float y = Position.Y * spatialScale;
-
-
-                adjustedPosition = new Vector2(x, y);
-
                 origin = new Vector2(texture.Asset.Width / 2, texture.Asset.Height / 2);
             }
         }

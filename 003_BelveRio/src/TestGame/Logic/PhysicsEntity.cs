@@ -136,15 +136,7 @@ namespace TestGame.Logic
 			uint[] data = new uint[Texture.Asset.Width * Texture.Asset.Height];
 			Texture.Asset.GetData<uint>(data);
 			
-			Vertices vert;
-			try{
-				vert = PolygonTools.CreatePolygon(data, Texture.Asset.Width, true);
-			}
-			catch(Exception)
-			{
-				// With no outline there is no body, so the caller learns of it here.
-				throw;
-			}
+			Vertices vert = PolygonTools.CreatePolygon(data, Texture.Asset.Width, true);
 			// Moving the outline so its centroid is at zero makes the body position the centroid.
 			// Origin keeps that point in texture pixels so the sprite turns about the same spot.
 			Vector2 centroid = -vert.GetCentroid();
@@ -155,9 +147,8 @@ namespace TestGame.Logic
 			// Drops points within 1 texel of a neighbour before decomposing.
 			vert = SimplifyTools.ReduceByDistance(vert, 1f);
 			
-			List<Vertices> shapes = null;
-			string errorOutput = "";
-			shapes = CompositeDecompose(vert, out errorOutput);
+			string errorOutput;
+			List<Vertices> shapes = CompositeDecompose(vert, out errorOutput);
 			
 			if( shapes == null)
 			{
@@ -195,9 +186,7 @@ namespace TestGame.Logic
 		
 		public void RebuildBoundingBox()
 		{
-			var verticies = Body.GetVertices();
-			var vector3Points = verticies.ConvertToVector3();
-			var bb = BoundingBox.CreateFromPoints(vector3Points);
+			var bb = BoundingBox.CreateFromPoints(Body.GetVertices().ConvertToVector3());
 			
 			Box = new Rectangle((int)ConvertUnits.ToDisplayUnits(bb.Min.X),
 								(int)ConvertUnits.ToDisplayUnits(bb.Min.Y),

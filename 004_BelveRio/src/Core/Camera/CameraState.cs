@@ -26,8 +26,7 @@ namespace BelveRio.Core.Camera
 
         public static CameraState Build(Vector3 pos, Vector3 target, float duration)
         {
-            CameraState g = new CameraState() { Position = pos, Target = target, Duration = duration };
-            return g;
+            return new CameraState() { Position = pos, Target = target, Duration = duration };
         }
 
         /// <summary>

@@ -341,14 +341,14 @@ namespace Happy.Logic
                 else if (sceneitem.ItemType.SameAs("powerUpSpeed"))
                 {
                     var powerUpSpeed = new PowerUpSpeed(4);
-                    powerUpSpeed.Init(new Vector2(ChiliSize.X, ChiliSize.Y) * spatialManager.LevelScale, sceneitem.Position * spatialManager.LevelScale, BodyType.Static, 0f, .0001f);
+                    powerUpSpeed.Init(ChiliSize * spatialManager.LevelScale, sceneitem.Position * spatialManager.LevelScale, BodyType.Static, 0f, .0001f);
                     PowerUps.Add(powerUpSpeed);
                     CameraDrawables.Add(new ImageDraw(new ContentInfo<Texture2D>("textures/Chilli"), sceneitem.Position * spatialManager.LevelScale, ChiliSize * spatialManager.LevelScale));
                 }
                 else if (sceneitem.ItemType.SameAs("powerUpJump"))
                 {
                     PowerUpJump powerUpJump = new PowerUpJump(new Vector2(0f, -1f), 14);
-                    powerUpJump.Init(new Vector2(JumpPadSize.X, JumpPadSize.Y) * spatialManager.LevelScale, sceneitem.Position * spatialManager.LevelScale, BodyType.Static, 0.0f, 0.0001f);
+                    powerUpJump.Init(JumpPadSize * spatialManager.LevelScale, sceneitem.Position * spatialManager.LevelScale, BodyType.Static, 0.0f, 0.0001f);
                     PowerUps.Add(powerUpJump);
                     CameraDrawables.Add(new ImageDraw(new ContentInfo<Texture2D>("textures/blob state 1"), sceneitem.Position * spatialManager.LevelScale, JumpPadSize * spatialManager.LevelScale));
                 }

@@ -45,9 +45,8 @@ namespace TestGame.Logic
                     // applied.
                     Global3dGame.GameSounds.PlaySound(HappySounds.Bounce);
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
-                    string s = e.Message;
                 }
                 return true;
             }
