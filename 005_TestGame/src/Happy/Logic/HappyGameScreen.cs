@@ -297,9 +297,9 @@ namespace Happy.Logic
                 string banksPath = "content/sound/xap/Sound Bank.xsb";
 
                 List<string> cues = new List<string>();
-                cues.Add("Bounce");
-                cues.Add("Yay");
-                cues.Add("Chili");
+                cues.Add(HappySounds.Bounce);
+                cues.Add(HappySounds.Yay);
+                cues.Add(HappySounds.Chili);
                 Global3dGame.GameSounds = new SoundCollection(settings, waveBank, banksPath, cues);
                 Global3dGame.GameSounds.Initialize();
             }
@@ -421,7 +421,7 @@ namespace Happy.Logic
                 EndOfLevel.Expiration = null;
                 IsClosingLevel = true;
                 currFadeTime = 0;
-                Global3dGame.GameSounds.PlaySound("Yay");
+                Global3dGame.GameSounds.PlaySound(HappySounds.Yay);
             }
         }
         /// <summary>

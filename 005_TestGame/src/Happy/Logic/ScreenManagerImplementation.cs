@@ -28,8 +28,8 @@ namespace Happy.Logic
     public class ScreenManagerImplementation : Game
     {
         const string centerSpacing = "\n        ";
-        const string MESSAGE_CONTROLLER_FIRST_TIME = "Please reconnect controller\n        and press START";
-        const string MESSAGE_CONTROLLER_RECONNECT = "Please reconnect controller {0}\n        and press START";
+        const string MESSAGE_CONTROLLER_FIRST_TIME = "Please reconnect controller" + centerSpacing + "and press START";
+        const string MESSAGE_CONTROLLER_RECONNECT = "Please reconnect controller {0}" + centerSpacing + "and press START";
 
         private static string loadingScreenTexturePath = @"Textures/loading";
         public static bool SupportKeyboard = false;
@@ -158,9 +158,8 @@ namespace Happy.Logic
             #endregion
 
             assetPreLoader = new AssetPreloadScreen(@"config/preload");
-            // The preloader hands over to the screen named "Intro" once it finishes, so this
-            // string must match intro.Name.
-            assetPreLoader.CompleteScreenName = "Intro";
+            // The preloader hands over to the intro once it finishes.
+            assetPreLoader.CompleteScreenName = intro.Name;
 
             #region ScreenManager Setup
             // Every screen must be in this list, because ShowScreen finds them by name.
