@@ -134,9 +134,9 @@ namespace Happy.Logic
             spatialManager.Arrangement = ArrangementType.LeftToRight;
             spatialManager.LevelScale = 2.5f;
             spatialManager.MaxConnectionsPerDirection = 2;
-            var lst = spatialManager.BuildNodes(new Rectangle(-100, -700, 80000, 20700), 60);
-            spatialManager.OrganizeNodes(lst);
-            spatialManager.Nodes = lst;
+            var nodes = spatialManager.BuildNodes(new Rectangle(-100, -700, 80000, 20700), 60);
+            spatialManager.OrganizeNodes(nodes);
+            spatialManager.Nodes = nodes;
 
             // Created once and reused on later loads.
             if (PausedSprite == null)
@@ -208,23 +208,23 @@ namespace Happy.Logic
                 CameraDrawables.Clear();
             }
 
-            var ls = new ContentInfo<Level2D>(HappyGlobals.Levels[HappyGlobals.CurrentLevelName].ScenePath).Asset;
+            var level = new ContentInfo<Level2D>(HappyGlobals.Levels[HappyGlobals.CurrentLevelName].ScenePath).Asset;
 
-            if (ls != null)
+            if (level != null)
             {
                 // Weighted estimate of the ReportProgress calls. Display and background textures
                 // report 1 each. Collision textures and items count 6 each, but LoadConfigs
                 // reports 5 only for items that reach its final else branch. The total therefore
                 // need not match counter exactly, and the clamp hides any overshoot.
-                totalObjectCount = ls.BackgroundDisplayTextures.Count + (ls.CollisionTextures.Count * 6) + ls.DisplayTextures.Count + (ls.Items.Count * 6);
+                totalObjectCount = level.BackgroundDisplayTextures.Count + (level.CollisionTextures.Count * 6) + level.DisplayTextures.Count + (level.Items.Count * 6);
 
-                foreach (string displayPath in ls.DisplayTextures)
+                foreach (string displayPath in level.DisplayTextures)
                 {
                     displays.Add(new NodeDisplay(displayPath));
                     ReportProgress(1);
                 }
 
-                foreach (string background in ls.BackgroundDisplayTextures)
+                foreach (string background in level.BackgroundDisplayTextures)
                 {
                     backgrounds.Add(new NodeDisplay(background));
                     ReportProgress(1);
@@ -232,7 +232,7 @@ namespace Happy.Logic
 
                 CurrentWorkingPhysicsObject = 0;
 
-                LoadConfigs(ls);
+                LoadConfigs(level);
 
                 if (BackgroundMusic == null)
                 {
@@ -363,7 +363,7 @@ namespace Happy.Logic
                     if (sceneitem.ItemType.Equals("geo", StringComparison.OrdinalIgnoreCase))
                     {
                         var verts = new ContentInfo<List<List<Vector2>>>(sceneitem.Path).Asset;
-                        var triangles = new List<Vertices>();
+                        var shapes = new List<Vertices>();
 
                         foreach (var vert in verts)
                         {
@@ -371,12 +371,12 @@ namespace Happy.Logic
                             // Larger outlines are dropped without any report.
                             if (vert.Count <= 6)
                             {
-                                triangles.Add(new Vertices(vert));
+                                shapes.Add(new Vertices(vert));
                             }
                         }
 
                         var ext = new PhysicsEntity();
-                        ext.Init(triangles, null, spatialManager.LevelScale, Vector2.Zero, BodyType.Static, .02f, 100);
+                        ext.Init(shapes, null, spatialManager.LevelScale, Vector2.Zero, BodyType.Static, .02f, 100);
                         extraPhysics.Add(ext);
                     }
                     else if (sceneitem.ItemType.Equals("end", StringComparison.OrdinalIgnoreCase))

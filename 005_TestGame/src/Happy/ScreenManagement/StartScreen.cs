@@ -263,11 +263,11 @@ namespace Happy.ScreenManagement
 
  
             // The first pressed button in the array's order wins.
-            foreach (Buttons but in PossibleStartButtons)
+            foreach (Buttons button in PossibleStartButtons)
             {
-                if (Global3dGame.Input.InputChecker.CheckButtonPressed(but))
+                if (Global3dGame.Input.InputChecker.CheckButtonPressed(button))
                 {
-                    PressedStartButton = but;
+                    PressedStartButton = button;
                     break;
                 }
             }
