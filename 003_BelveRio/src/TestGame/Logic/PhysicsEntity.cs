@@ -104,11 +104,11 @@ namespace TestGame.Logic
 			this.Scale = scale;
 			
 			// Converts the caller's vertices in place, so the passed list is changed.
-			foreach(var vertex in shapes)
+			foreach(var shape in shapes)
 			{
-				for(int i = 0; i < vertex.Count; i++)
+				for(int i = 0; i < shape.Count; i++)
 				{
-					vertex[i] = ConvertUnits.ToSimUnits(vertex[i]) * scale;
+					shape[i] = ConvertUnits.ToSimUnits(shape[i]) * scale;
 				}
 			}
 			

@@ -362,16 +362,16 @@ namespace Happy.Logic
                 {
                     if (sceneitem.ItemType.Equals("geo", StringComparison.OrdinalIgnoreCase))
                     {
-                        var verts = new ContentInfo<List<List<Vector2>>>(sceneitem.Path).Asset;
+                        var outlines = new ContentInfo<List<List<Vector2>>>(sceneitem.Path).Asset;
                         var shapes = new List<Vertices>();
 
-                        foreach (var vert in verts)
+                        foreach (var outline in outlines)
                         {
                             // Only outlines with six or fewer vertices become physics shapes.
                             // Larger outlines are dropped without any report.
-                            if (vert.Count <= 6)
+                            if (outline.Count <= 6)
                             {
-                                shapes.Add(new Vertices(vert));
+                                shapes.Add(new Vertices(outline));
                             }
                         }
 
