@@ -10,7 +10,7 @@ using TestGame.Logic;
 using Xunit;
 using static Play;
 
-/// <summary>The game's jobs, run as the program runs them.</summary>
+/// <summary>What a player does in the game, run as the program runs it.</summary>
 public class GameTests
 {
     [Fact]

@@ -16,7 +16,7 @@ using Microsoft.Xna.Framework;
 using TestGame.Logic;
 using Xunit;
 
-/// <summary>The engine's data forms and the rules the game's jobs rest on, without a game.</summary>
+/// <summary>The engine's data forms and the rules the game rests on, without a game.</summary>
 public class RuleTests
 {
     static GameTime Seconds(double s) => new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(s));
