@@ -204,7 +204,7 @@ public class EngineTests : IClassFixture<ShellHost>
         fader.FadeOutInMiddle += (s, e) => middle++;
         // Four updates a fade; a frame may run several updates, so the updates are run one by one.
         void Updates() { for (int i = 0; i < 4; i++) Global3dGame.ScreenManager.Update(Mono.Tick); }
-        Mono.Run(() => { fader.FadeOutAndIn(1); fader.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.6))); Updates(); });
+        Mono.Run(() => { fader.FadeOutAndIn(1); fader.Update(RuleTests.Seconds(0.6)); Updates(); });
         Assert.Equal(1, middle);
 
         fader.FadeEnded += (s, e) => ended++;

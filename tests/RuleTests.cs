@@ -19,7 +19,7 @@ using Xunit;
 /// <summary>The engine's data forms and the rules the game rests on, without a game.</summary>
 public class RuleTests
 {
-    static GameTime Seconds(double s) => new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(s));
+    internal static GameTime Seconds(double s) => new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(s));
 
     static T Read<T>(string xml) => (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(xml));
 
